@@ -41,6 +41,14 @@ namespace MvcApplication69.Tests
         }
 
         [Fact]
+        public void NodeNamesAreDistinct()
+        {
+            IEnumerable<string> names = _model.Nodes.Cast<Node>().Select(n => n.Name);
+
+            Assert.Equal(names.Distinct(), names);
+        }
+
+        [Fact]
         public void EachFlowchartNodeHasAPortAtTheMiddleOfEachSide()
         {
             var sides = new[] { ("aport", 0f, .5f), ("bport", .5f, 0f), ("cport", 1f, .5f), ("dport", .5f, 1f) };
@@ -55,7 +63,7 @@ namespace MvcApplication69.Tests
         {
             Group group = _model.Nodes.OfType<Group>().Single();
 
-            IEnumerable<string> members = _model.Nodes.Cast<Node>().Where(n => n.Parent != null).Select(n => n.Name).Distinct();
+            IEnumerable<string> members = _model.Nodes.Cast<Node>().Where(n => n.Parent != null).Select(n => n.Name);
             Assert.Equal(group.Children.Cast<string>(), members);
             Assert.All(_model.Nodes.Cast<Node>().Where(n => n.Parent != null), n => Assert.Equal(group.Name, n.Parent));
         }

@@ -47,7 +47,6 @@ namespace MvcApplication69.Controllers
             Label lbl = new Label();
             lbl.Text = "image";
             imgnode.Labels.Add(lbl);
-            Model.Nodes.Add(imgnode);
             var textnode = new TextNode() { Name ="textnode", BorderColor="transparent", OffsetX  = 300, OffsetY  = 60, Width = 100, Height = 100, TextBlock  = new TextBlock() { Text = "textnode" } };
 
             textnode.Parent = "group";
