@@ -48,6 +48,16 @@ namespace MvcApplication69.Tests
         }
 
         [Fact]
+        public async Task PageHoldsThePaletteOfTheSelectedNameWithItsShapes()
+        {
+            JsonElement palette = PageVariable(await _client.GetStringAsync("/"), "paletteModel");
+
+            JsonElement selected = palette.GetProperty("palettes").EnumerateArray()
+                .Single(p => p.GetProperty("name").GetString() == palette.GetProperty("selectedPaletteName").GetString());
+            Assert.Equal(new[] { "Rectangle", "Decision" }, Names(selected.GetProperty("items")));
+        }
+
+        [Fact]
         public async Task ImageNodeSourceIsServedFromThePage()
         {
             ImageNode image = _model.Nodes.OfType<ImageNode>().First();

@@ -227,6 +227,18 @@ namespace MvcApplication69.Controllers
             symbolpalettes.ShowPaletteItemText = false;
             // This must match the id of the diagram control the palette drops shapes onto.
             symbolpalettes.DiagramId = "DiagramContent";
+
+            // The palette that SelectedPaletteName opens; its shapes are dropped as new nodes.
+            Palette basicShapes = new Palette() { Name = "Basic Shapes" };
+            BasicShape rectangle = CreateNode("Rectangle", 100, 60, 0, 0, "", "#33AACA");
+            AddPort(rectangle);
+            basicShapes.Items.Add(rectangle);
+            BasicShape decision = CreateNode("Decision", 100, 80, 0, 0, "", "#83A93F");
+            decision.Shape = Syncfusion.JavaScript.DataVisualization.DiagramEnums.BasicShapes.Path;
+            decision.PathData = "M 253.005,115.687L 200.567,146.071L 148.097,115.687L 200.534,85.304L 253.005,115.687 Z";
+            AddPort(decision);
+            basicShapes.Items.Add(decision);
+            symbolpalettes.Palettes.Add(basicShapes);
         }
 
         #region Shared Functions
