@@ -30,7 +30,6 @@ namespace Syncfusion.JavaScript.DataVisualization.Models
         public SnapSettings SnapSettings { get; set; } = new SnapSettings();
         public bool ShowTooltip { get; set; }
 
-        // Names of the page's JavaScript functions that handle each event.
         public string Click { get; set; }
         public string SelectionChange { get; set; }
         public string Drop { get; set; }
@@ -124,7 +123,6 @@ namespace Syncfusion.JavaScript.DataVisualization.Models.Diagram
 
     public class Group : Node
     {
-        // Names of the member nodes.
         public Collection Children { get; set; } = new Collection();
     }
 
@@ -137,40 +135,15 @@ namespace Syncfusion.JavaScript.DataVisualization.Models.Diagram
         public LabelMargin Margin { get; set; }
     }
 
-    public class LabelMargin
-    {
-        public LabelMargin(double left, double top, double right, double bottom)
-        {
-            Left = left;
-            Top = top;
-            Right = right;
-            Bottom = bottom;
-        }
-
-        public double Left { get; }
-        public double Top { get; }
-        public double Right { get; }
-        public double Bottom { get; }
-    }
+    public record LabelMargin(double Left, double Top, double Right, double Bottom);
 
     public class Port
     {
         public string Name { get; set; }
-        // Fractions of the node's width and height from its top-left corner.
         public DiagramPoint Offset { get; set; }
     }
 
-    public class DiagramPoint
-    {
-        public DiagramPoint(float x, float y)
-        {
-            X = x;
-            Y = y;
-        }
-
-        public float X { get; }
-        public float Y { get; }
-    }
+    public record DiagramPoint(float X, float Y);
 
     public class Connector
     {
@@ -195,13 +168,5 @@ namespace Syncfusion.JavaScript.DataVisualization.Models.Diagram
         public double Height { get; set; }
     }
 
-    public class Segment
-    {
-        public Segment(Segments type)
-        {
-            Type = type;
-        }
-
-        public Segments Type { get; }
-    }
+    public record Segment(Segments Type);
 }
