@@ -276,7 +276,7 @@ namespace MvcApplication69.Controllers
         /// therefore belongs to the node in the same position, e.g. (manufacturingNode, simProNode,
         /// "", "dport", "bport") joins the bottom of manufacturing to the top of simProjection.
         /// </summary>
-        private void CreateConnector(Node targetNode, Node sourceNode, string labelText, string sourcePort, string targetPort)
+        private void CreateConnector(Node targetNode, Node sourceNode, string labelText, string targetPort, string sourcePort)
         {
             Connector connector = new Connector();
             // This is string concatenation, not arithmetic: with 0 connectors the name is
@@ -290,10 +290,8 @@ namespace MvcApplication69.Controllers
             connector.TargetPoint = new DiagramPoint(10f, 10f);
             connector.TargetNode = targetNode.Name;
             connector.SourceNode = sourceNode.Name;
-            // These assignments cross on purpose, so that each port name lands on the node it was
-            // passed alongside.
-            connector.SourcePort = targetPort;
-            connector.TargetPort = sourcePort;
+            connector.SourcePort = sourcePort;
+            connector.TargetPort = targetPort;
             connector.LineWidth = 2;
             // Only the empty string suppresses the label; every call here passes either "" or
             // "Yes"/"No".
