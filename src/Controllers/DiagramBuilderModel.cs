@@ -261,11 +261,11 @@ namespace MvcApplication69.Controllers
             node.OffsetY = offsety;
             node.FillColor = fillColor;
             node.BorderColor = "#000000";
-            Label lable = new Label();
-            lable.Text = labelText;
-            lable.FontColor = "white";
-            lable.Name = name + "_label";
-            node.Labels.Add(lable);
+            Label label = new Label();
+            label.Text = labelText;
+            label.FontColor = "white";
+            label.Name = name + "_label";
+            node.Labels.Add(label);
 
             return node;
         }
