@@ -134,15 +134,15 @@ namespace MvcApplication69.Controllers
             BasicShape priceNode = CreateNode("price", 100, 80, 400, 720, "Fixing Price", "#33AACA");
             AddPort(priceNode);
 
-            BasicShape noteNode = CreateNode("selling", 135, 60, 400, 850, "Selling Process", "#05ADA4");
-            noteNode.Shape = Syncfusion.JavaScript.DataVisualization.DiagramEnums.BasicShapes.Path;
-            noteNode.PathData = "M 269.711,29.3333C 269.711,44.061 257.772,56 243.044,56L 158.058,56C 143.33,56 131.391,44.061 131.391,29.3333L 131.391,29.3333C 131.391,14.6057 143.33,2.66669 158.058,2.66669L 243.044,2.66669C 257.772,2.66669 269.711,14.6057 269.711,29.3333 Z";
-            AddPort(noteNode);
+            BasicShape sellingNode = CreateNode("selling", 135, 60, 400, 850, "Selling Process", "#05ADA4");
+            sellingNode.Shape = Syncfusion.JavaScript.DataVisualization.DiagramEnums.BasicShapes.Path;
+            sellingNode.PathData = "M 269.711,29.3333C 269.711,44.061 257.772,56 243.044,56L 158.058,56C 143.33,56 131.391,44.061 131.391,29.3333L 131.391,29.3333C 131.391,14.6057 143.33,2.66669 158.058,2.66669L 243.044,2.66669C 257.772,2.66669 269.711,14.6057 269.711,29.3333 Z";
+            AddPort(sellingNode);
 
 
             #region Label processing
             labelMargin = new LabelMargin(0, 0, 0, 0);
-            (noteNode.Labels[0] as Label).Margin = labelMargin;
+            (sellingNode.Labels[0] as Label).Margin = labelMargin;
             #endregion
 
             #region Diagram properties
@@ -172,7 +172,7 @@ namespace MvcApplication69.Controllers
             _model.Nodes.Add(restouchNode);
             _model.Nodes.Add(standardsNode);
             _model.Nodes.Add(priceNode);
-            _model.Nodes.Add(noteNode);
+            _model.Nodes.Add(sellingNode);
             #endregion
 
             #region Event
@@ -205,7 +205,7 @@ namespace MvcApplication69.Controllers
             CreateConnector(captouchNode, standardsNode, "", "dport", "aport");
             CreateConnector(restouchNode, standardsNode, "", "dport", "cport");
             CreateConnector(standardsNode, priceNode, "", "dport", "bport");
-            CreateConnector(priceNode, noteNode, "", "dport", "bport");
+            CreateConnector(priceNode, sellingNode, "", "dport", "bport");
 
             #endregion
 
