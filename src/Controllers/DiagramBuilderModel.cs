@@ -329,10 +329,10 @@ namespace MvcApplication69.Controllers
             // Offsets are fractions of the node's width and height: aport is the left midpoint,
             // bport the top, cport the right and dport the bottom. The names must match those used
             // in the CreateConnector calls.
-            AddPort(node, "aport", (float)0, (float).5);
-            AddPort(node, "bport", (float).5, (float)0);
-            AddPort(node, "cport", (float)1, (float).5);
-            AddPort(node, "dport", (float).5, (float)1);
+            AddPort(node, "aport", 0, .5f);
+            AddPort(node, "bport", .5f, 0);
+            AddPort(node, "cport", 1, .5f);
+            AddPort(node, "dport", .5f, 1);
         }
 
         #endregion
